@@ -1,0 +1,13 @@
+using Microsoft.Extensions.Localization;
+
+namespace QuaraNo.Common.Localization
+{
+    /// <summary>
+    /// Non-generic view of a localizer, so a localizer built for a runtime type can be used without
+    /// knowing that type at compile time.
+    /// </summary>
+    public interface ICmsStringLocalizer
+    {
+        string this[string key] { get; }
+    }
+}
