@@ -10,4 +10,13 @@ namespace QuaraNo.Common.Localization
     {
         string this[string key] { get; }
     }
+
+    /// <summary>
+    /// Localizer for the resources of type T, registered as an open generic so it can be resolved
+    /// per resource type.
+    /// </summary>
+    public interface ICmsStringLocalizer<T>
+    {
+        string this[string key] { get; }
+    }
 }
