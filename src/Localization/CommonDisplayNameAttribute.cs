@@ -1,4 +1,7 @@
 using System;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq.Expressions;
 using System.Reflection;
 using Microsoft.Extensions.Localization;
 
@@ -12,7 +15,7 @@ namespace QuaraNo.Common.Localization
         public CmsStringLocalizer(IStringLocalizerFactory localizerFactory)
         {
             LocalizerFactory = localizerFactory;
-            StringLocalizer = CmsStringLocalizer<T>.CreateLocalizer(localizerFactory);
+            StringLocalizer = CreateLocalizer(localizerFactory);
         }
 
         public static IStringLocalizer CreateLocalizer(IStringLocalizerFactory factory)
@@ -32,7 +35,7 @@ namespace QuaraNo.Common.Localization
     /// attribute.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
-    public abstract class CommonDisplayNameAttribute : System.ComponentModel.DisplayNameAttribute
+    public abstract class CommonDisplayNameAttribute : DisplayNameAttribute
     {
         public CommonDisplayNameAttribute()
         {
@@ -73,7 +76,7 @@ namespace QuaraNo.Common.Localization
         }
 
 
-        public static string GetDisplayName(this System.Linq.Expressions.MemberExpression expression, IServiceProvider services)
+        public static string GetDisplayName(this MemberExpression expression, IServiceProvider services)
         {
             // Only property members are handled; a field member expression returns null.
             var property = expression?.Member as PropertyInfo;
@@ -84,7 +87,7 @@ namespace QuaraNo.Common.Localization
             return GetDisplayName(property, services);
         }
 
-        public static string GetDisplayName(this System.Enum enumValue, IServiceProvider services)
+        public static string GetDisplayName(this Enum enumValue, IServiceProvider services)
         {
             if (enumValue == null)
             {
@@ -96,7 +99,7 @@ namespace QuaraNo.Common.Localization
             // Order of preference: translated marker attribute, then DisplayAttribute name, then
             // the raw member name; a null translation from any step moves on to the next.
             return field?.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
-                ?? field?.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>()?.GetName()
+                ?? field?.GetCustomAttribute<DisplayAttribute>()?.GetName()
                 ?? enumValue.ToString();
         }
 
@@ -108,18 +111,18 @@ namespace QuaraNo.Common.Localization
                 throw new NullReferenceException(nameof(property));
             }
             return property?.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
-                ?? property?.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>()?.GetName()
+                ?? property?.GetCustomAttribute<DisplayAttribute>()?.GetName()
                                 ?? property.Name;
         }
 
-        public static string GetDisplayName(this System.Reflection.FieldInfo fieldInfo, IServiceProvider services)
+        public static string GetDisplayName(this FieldInfo fieldInfo, IServiceProvider services)
         {
             if (fieldInfo == null)
             {
                 throw new NullReferenceException(nameof(fieldInfo));
             }
             return fieldInfo?.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
-                ?? fieldInfo?.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>()?.GetName()
+                ?? fieldInfo?.GetCustomAttribute<DisplayAttribute>()?.GetName()
                                 ?? fieldInfo.Name;
         }
 
@@ -133,7 +136,7 @@ namespace QuaraNo.Common.Localization
             {
                 throw new NullReferenceException(nameof(property));
             }
-            return property?.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>()?.GetName() ?? property.Name;
+            return property?.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? property.Name;
         }
 
 
