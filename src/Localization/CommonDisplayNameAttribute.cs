@@ -110,8 +110,8 @@ namespace QuaraNo.Common.Localization
             {
                 throw new NullReferenceException(nameof(property));
             }
-            return property?.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
-                ?? property?.GetCustomAttribute<DisplayAttribute>()?.GetName()
+            return property.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
+                ?? property.GetCustomAttribute<DisplayAttribute>()?.GetName()
                                 ?? property.Name;
         }
 
@@ -121,8 +121,8 @@ namespace QuaraNo.Common.Localization
             {
                 throw new NullReferenceException(nameof(fieldInfo));
             }
-            return fieldInfo?.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
-                ?? fieldInfo?.GetCustomAttribute<DisplayAttribute>()?.GetName()
+            return fieldInfo.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
+                ?? fieldInfo.GetCustomAttribute<DisplayAttribute>()?.GetName()
                                 ?? fieldInfo.Name;
         }
 
@@ -136,7 +136,7 @@ namespace QuaraNo.Common.Localization
             {
                 throw new NullReferenceException(nameof(property));
             }
-            return property?.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? property.Name;
+            return property.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? property.Name;
         }
 
 
