@@ -55,8 +55,6 @@ namespace QuaraNo.Common.Localization
 
     public static class LocalizationExtensions
     {
-        
-
         public static string GetDisplayName(this CommonDisplayNameAttribute attribute, IServiceProvider services)
         {
             // Returns null rather than throwing, so callers can fall through with ?? to the next
@@ -74,7 +72,6 @@ namespace QuaraNo.Common.Localization
 
             return localizer?[attribute.Name];
         }
-
 
         public static string GetDisplayName(this MemberExpression expression, IServiceProvider services)
         {
@@ -103,7 +100,6 @@ namespace QuaraNo.Common.Localization
                 ?? enumValue.ToString();
         }
 
-
         public static string GetDisplayName(this PropertyInfo property, IServiceProvider services)
         {
             if (property == null)
@@ -112,7 +108,7 @@ namespace QuaraNo.Common.Localization
             }
             return property.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
                 ?? property.GetCustomAttribute<DisplayAttribute>()?.GetName()
-                                ?? property.Name;
+                ?? property.Name;
         }
 
         public static string GetDisplayName(this FieldInfo fieldInfo, IServiceProvider services)
@@ -123,7 +119,7 @@ namespace QuaraNo.Common.Localization
             }
             return fieldInfo.GetCustomAttribute<CommonDisplayNameAttribute>(true)?.GetDisplayName(services)
                 ?? fieldInfo.GetCustomAttribute<DisplayAttribute>()?.GetName()
-                                ?? fieldInfo.Name;
+                ?? fieldInfo.Name;
         }
 
         /// <summary>
@@ -138,10 +134,5 @@ namespace QuaraNo.Common.Localization
             }
             return property.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? property.Name;
         }
-
-
-
-
-
     }
 }
